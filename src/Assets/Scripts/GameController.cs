@@ -5,7 +5,6 @@ using ConsoleApplication1;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 #endregion
