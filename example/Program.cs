@@ -46,7 +46,7 @@ public class Scene
         return child;
     }
 
-    // One command: its frame, then one more for the new tile's effect to finish. False when it is none.
+    // One command, then a frame for the new tile's effect to finish. False when it is none.
     public bool Run(string command)
     {
         var words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
