@@ -41,7 +41,7 @@ public class JobTests : IDisposable
         return Enumerable.Range(0, 16).Select(k => scene.Tile(k / 4, k % 4)).ToArray();
     }
 
-    private static readonly int[] full = { 2, 4, 8, 16, 32, 64, 128, 256, 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 };
+    private static readonly int[] full = Enumerable.Range(1, 16).Select(k => 1 << k).ToArray();
 
     [Fact]
     public void StartShowsOneTileScoreZeroAndTheSavedBest()
