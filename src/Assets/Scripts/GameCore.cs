@@ -31,7 +31,7 @@ namespace ConsoleApplication1
         private readonly List<Index> index;      //用于存储空白方格对象
         private readonly Random random;         
 
-        private int m = -1;                  //创建随机数的 索引值
+        private int newNumIndex = -1;        //创建随机数的 索引值
        
         public bool gameOver;    //游戏是否结束判断
         public int score;        //记录分数
@@ -101,17 +101,17 @@ namespace ConsoleApplication1
                     if (board[i, j] != tempBoard[i, j])          //比较两个数组，如果不同则代表移动后有改变
                     {
                         NewNum();
-                        if (m != -1)                                   //索引类有效值 则输出值
+                        if (newNumIndex != -1)                                   //索引类有效值 则输出值
                         {
-                            num = board[index[m].CIndex, index[m].RIndex];         //输出随机生成的数字
-                            loc = new Index(index[m].CIndex, index[m].RIndex);
+                            num = board[index[newNumIndex].CIndex, index[newNumIndex].RIndex];         //输出随机生成的数字
+                            loc = new Index(index[newNumIndex].CIndex, index[newNumIndex].RIndex);
                         }
                         else
                         {
                             loc = new Index(-1,-1);
                             num = -1;
                         }
-                        m = -1;
+                        newNumIndex = -1;
                         return;
 
                     }
@@ -129,12 +129,12 @@ namespace ConsoleApplication1
             if (index.Count == 0)         //如果索引类size为0则代表 满了，则不能再添加
                 return;
 
-            m = random.Next(0, index.Count);      //定义随机数 数值范围为 0-index.Count
+            newNumIndex = random.Next(0, index.Count);      //定义随机数 数值范围为 0-index.Count
 
             if (random.Next(0, 10) < 8)      //创建80%概率的2  20%概率的4
-                board[index[m].CIndex, index[m].RIndex] = 2;
+                board[index[newNumIndex].CIndex, index[newNumIndex].RIndex] = 2;
             else
-                board[index[m].CIndex, index[m].RIndex] = 4;
+                board[index[newNumIndex].CIndex, index[newNumIndex].RIndex] = 4;
         }
 
         private void up()     //移动
